@@ -1,0 +1,26 @@
+using UnityEngine;
+using Helper;
+using gaia.rpg;
+using TaldaDor;
+public class ReportAchievement : Effect
+{
+		public float progressPerReport = (float)100;
+		public string achievementName = string.Empty;
+
+		public ReportAchievement ()
+		{
+		}
+
+		public override void OnEffectApplied (GameObject target, GameObject src)
+		{
+				base.OnEffectApplied (target, src);
+				// The manager is looked up by tag on every application, so exactly one tagged
+				// object must exist.
+				GameObject go = GameObject.FindGameObjectWithTag ("SocialPlatformManager");
+				SocialPlatformManager spm = go.GetComponent<SocialPlatformManager> ();
+				// Reports 100 progress for achievementName on each application.
+				spm.ReportAchievement (100f, this.achievementName);
+
+		}
+
+}
