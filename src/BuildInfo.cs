@@ -1,0 +1,4 @@
+public class BuildInfo
+{
+	public static bool isReleaseBuild = false;
+}

@@ -1,0 +1,4 @@
+public class ItemInstance
+{
+	public ItemData itemData;
+}

@@ -1,0 +1,4 @@
+public class NewDataEntryBannerAnimation
+{
+	public static bool justLeveledUpResearch;
+}

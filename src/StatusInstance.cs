@@ -1,0 +1,4 @@
+public class StatusInstance
+{
+	public Status statusData;
+}
