@@ -89,7 +89,8 @@ public class HeroInstance : MovingObject
 
 	/// <summary>
 	/// One step (of eight directions) toward the destination, onto a tile this hero can enter.
-	/// The tile and the eight around it are revealed; each newly revealed tile counts in totalTiles.
+	/// The coordinate and the eight around it are revealed, the map's edge too; each newly revealed
+	/// tile counts in totalTiles.
 	/// </summary>
 	private void StepToward(MapCoordinate destination)
 	{
@@ -105,7 +106,7 @@ public class HeroInstance : MovingObject
 		for (int x = -1; x <= 1; x++) {
 			for (int y = -1; y <= 1; y++) {
 				MapCoordinate near = new MapCoordinate(next.x + x, next.y + y);
-				if (map.GetTile(near) != null && map.fog.Reveal(near)) {
+				if (map.fog.Reveal(near) && map.GetTile(near) != null) {
 					totalTiles++;
 				}
 			}

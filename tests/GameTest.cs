@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -44,4 +45,27 @@ public abstract class GameTest : IDisposable
 		}
 		return o.AddComponent<T>();
 	}
+}
+
+// Records the messages the game sends to an object.
+public class Recorder : MonoBehaviour
+{
+	public List<string> messages = new List<string>();
+
+	void OnClicked(HeroInstance hero) { messages.Add("OnClicked"); }
+	void RemoveTargetOverlay() { messages.Add("RemoveTargetOverlay"); }
+	void Answer(bool yes) { messages.Add("Answer " + yes); }
+	void Say(string text) { messages.Add("Say " + text); }
+}
+
+// Records what an item or buff does to whom.
+public class CountingEffect : Effect
+{
+	public List<GameObject> targets = new List<GameObject>();
+	public int ticks;
+	public int expirations;
+
+	public override void OnEffectApplied(GameObject target, GameObject src = null) { targets.Add(target); }
+	public override void OnEffectTick(GameObject target, GameObject src = null) { ticks++; }
+	public override void OnEffectExpiration(GameObject target, GameObject src = null) { expirations++; }
 }
