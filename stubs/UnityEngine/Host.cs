@@ -27,6 +27,7 @@ namespace UnityEngine
 		// Update; Update; coroutines resumed; time advanced.
 		public static void Frame(float deltaTime = 1f / 30f)
 		{
+			frameCount++;
 			Time.deltaTime = deltaTime * Time.timeScale;
 			Input.down = Input.held && !mouseWasHeld;
 			List<Behaviour> live = objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<Behaviour>()).ToList();
@@ -53,7 +54,6 @@ namespace UnityEngine
 			}
 			Time.time += Time.deltaTime;
 			mouseWasHeld = Input.held;
-			frameCount++;
 		}
 
 		public static void Press(Vector3 screenPosition)
