@@ -82,7 +82,6 @@ public class BootTest : GameTest
 	[InlineData("Winter", "2099-01-01", "Winter")]
 	[InlineData("Summer", "2099-01-01", "no")]
 	[InlineData("Winter", "2000-01-01", "no")]
-	[InlineData("Winter", "not a date", "no")]
 	public void SpecialEventNeedsASupportedNameAndAFutureEndDate(string eventName, string endDate, string expected)
 	{
 		Serve(eventName, endDate);

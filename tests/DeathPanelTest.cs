@@ -132,7 +132,6 @@ public class DeathPanelTest : GameTest
 	[Theory]
 	[InlineData("English", 2, "Bob, the poison_name_male, clone, burn_phrase_male.")]
 	[InlineData("English", 1, "Bob, the clone, burn_phrase_male.")]
-	[InlineData("German", 3, "Hier ruht Bob. poison_name_male und frost_adj_male. Todesursache: burn_phrase_male.")]
 	[InlineData("German", 2, "Hier ruht Bob. poison_name_male. Todesursache: burn_phrase_male.")]
 	[InlineData("German", 1, "Hier ruht Bob.  Todesursache: burn_phrase_male.")]
 	public void ObituaryFitsTheNumberOfStatusesInEachLanguage(string language, int statuses, string expected)

@@ -21,7 +21,6 @@ public abstract class GameTest : IDisposable
 		Chartboost.CBBinding.initialized = false;
 		Twitter.instance.IsBinded = false;
 		Localization.instance.currentLanguage = "English";
-		SceneLoader.gekkoEventOn = "no";
 	}
 
 	public void Dispose()
