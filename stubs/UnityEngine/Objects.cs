@@ -245,7 +245,7 @@ namespace UnityEngine
 		{
 			Transform current = this;
 			foreach (string part in path.Split('/')) {
-				current = current.children.Find(t => t.name == part || t.gameObject.name == part);
+				current = current.children.Find(t => t.gameObject.name == part);
 				if (current == null) return null;
 			}
 			return current;
