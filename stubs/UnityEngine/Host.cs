@@ -32,11 +32,7 @@ namespace UnityEngine
 			Input.down = Input.held && !mouseWasHeld;
 			List<Behaviour> live = objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<Behaviour>()).ToList();
 			foreach (Behaviour b in live) {
-				if (!b.awake && b.gameObject.activeInHierarchy) {
-					b.awake = true;
-					Call(b, "Awake");
-					if (b.enabled) Call(b, "OnEnable");
-				}
+				if (!b.awake && b.gameObject.activeInHierarchy) Wake(b);
 			}
 			foreach (Behaviour b in live) {
 				if (b.awake && !b.started && b.enabled && b.gameObject.activeInHierarchy) {
@@ -85,6 +81,13 @@ namespace UnityEngine
 			Application.loadedLevelName = string.Empty;
 			Application.openedURL = null;
 			PlayerPrefs.values = null;
+		}
+
+		internal static void Wake(Behaviour b)
+		{
+			b.awake = true;
+			Call(b, "Awake");
+			if (b.enabled) Call(b, "OnEnable");
 		}
 
 		internal static MethodInfo Find(Type type, string name)

@@ -4,7 +4,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
-using System.Runtime.ExceptionServices;
 
 namespace UnityEngine
 {
@@ -32,7 +31,9 @@ namespace UnityEngine
 				}
 			}
 			foreach (Transform child in source.transform) {
-				((GameObject)Instantiate(child.gameObject)).transform.parent = copy.transform;
+				Transform childCopy = ((GameObject)Instantiate(child.gameObject)).transform;
+				childCopy.parent = copy.transform;
+				childCopy.localPosition = child.localPosition;
 			}
 			copy.SetActive(source.activeSelf);
 			return copy;
@@ -69,9 +70,7 @@ namespace UnityEngine
 			foreach (Component c in components) {
 				Behaviour b = c as Behaviour;
 				if (b != null && !b.awake && Host.frameCount > 0 && activeInHierarchy) {
-					b.awake = true;
-					Host.Call(b, "Awake");
-					if (b.enabled) Host.Call(b, "OnEnable");
+					Host.Wake(b);
 					continue;
 				}
 				if (b == null || !b.awake) continue;
