@@ -166,10 +166,15 @@ void Start () {
             serializedString = www.data;
 
             //Setup global variables. Look here for everything set in the global vars.
-            elements = JSONHelper.ConvertStringToDict(serializedString);
+            elements = www.error == null ? JSONHelper.ConvertStringToDict(serializedString) : new Dictionary<string, string>();
 
-            // The remote data must contain a parseable "version". float.Parse throws otherwise.
-            version = float.Parse(elements["version"]);
+            // A failed download, or one without a parseable "version", reads as version 0, which is
+            // never newer: the cached copy is used, or the bundled defaults when there is none.
+            if (!elements.ContainsKey("version") || !float.TryParse(elements["version"], out version))
+            {
+                serializedString = CheckIfFileExists(Application.persistentDataPath + "/globalvars.sav") ? LoadFromFile("globalvars.sav") : (Resources.Load("globalvars") as TextAsset).text;
+                elements = JSONHelper.ConvertStringToDict(serializedString);
+            }
 
             if (elements.ContainsKey("AppStoreVersion"))
             {

@@ -222,7 +222,6 @@ public class InputHandler : MonoBehaviour
                         
                         if(tile.placeableObjectInstance != null) {
                             tile.placeableObjectInstance.SendMessage("OnClicked", heroInstance, SendMessageOptions.DontRequireReceiver);
-                            turnHandler.AdvanceTurn();
                         }
                         
 						turnHandler.AdvanceTurn();

@@ -18,8 +18,8 @@ public class ReportAchievement : Effect
 				// object must exist.
 				GameObject go = GameObject.FindGameObjectWithTag ("SocialPlatformManager");
 				SocialPlatformManager spm = go.GetComponent<SocialPlatformManager> ();
-				// Reports 100 progress for achievementName on each application.
-				spm.ReportAchievement (100f, this.achievementName);
+				// Reports progressPerReport for achievementName on each application.
+				spm.ReportAchievement (this.progressPerReport, this.achievementName);
 
 		}
 

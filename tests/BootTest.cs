@@ -90,6 +90,24 @@ public class BootTest : GameTest
 	}
 
 	[Fact]
+	public void FailedOrVersionlessDownloadBootsOnTheDefaultsOrTheCache()
+	{
+		Serve("Winter", "2099-01-01");
+		File.Delete(Path.Combine(Host.serverFolder, "globalvars.txt"));
+		Assert.True(Program.Boot(1080));
+		Assert.Equal("no", SceneLoader.gekkoEventOn);
+
+		Relaunch();
+		Serve("Winter", "2099-01-01");
+		Assert.True(Program.Boot(1080));
+
+		Relaunch();
+		File.WriteAllText(Path.Combine(Host.serverFolder, "globalvars.txt"), "{\"GekkoEventOn\": \"Halloween\"}");
+		Assert.True(Program.Boot(1080));
+		Assert.Equal("Winter", SceneLoader.gekkoEventOn);
+	}
+
+	[Fact]
 	public void SameVersionReadsTheCacheAndANewerOneReplacesIt()
 	{
 		Serve("Winter", "2099-01-01");
