@@ -169,10 +169,11 @@ void Start () {
             elements = www.error == null ? JSONHelper.ConvertStringToDict(serializedString) : new Dictionary<string, string>();
 
             // A failed download, or one without a parseable "version", reads as version 0, which is
-            // never newer: the cached copy is used, or the bundled defaults when there is none.
+            // never newer: the cached copy is read below, or the bundled defaults are used when there
+            // is none.
             if (!elements.ContainsKey("version") || !float.TryParse(elements["version"], out version))
             {
-                serializedString = CheckIfFileExists(Application.persistentDataPath + "/globalvars.sav") ? LoadFromFile("globalvars.sav") : (Resources.Load("globalvars") as TextAsset).text;
+                serializedString = (Resources.Load("globalvars") as TextAsset).text;
                 elements = JSONHelper.ConvertStringToDict(serializedString);
             }
 
