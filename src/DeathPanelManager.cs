@@ -102,9 +102,9 @@ public class DeathPanelManager : MonoBehaviour {
 		Debug.Log(fullSentence);
 		hero.statusList.Remove(null);//  remove nulls
 		List<Status> hitList = new List<Status>();
-		foreach( StatusInstance aI in hero.statusList ){
-			if(aI != null && aI.statusData != null){//  guard nulls
-				hitList.Add(aI.statusData); // fill list with statusinstances registered during player's run
+		foreach( StatusInstance statusInstance in hero.statusList ){
+			if(statusInstance != null && statusInstance.statusData != null){//  guard nulls
+				hitList.Add(statusInstance.statusData); // fill list with statusinstances registered during player's run
 			}
 		}
 		// Highest obitWeight first. Index 0 supplies the phrase and indexes 1 and 2 supply the

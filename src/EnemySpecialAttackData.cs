@@ -17,15 +17,15 @@ public class EnemySpecialAttackData : ScriptableObject
         {
             Debug.Log("Target is null?!");
         }
-        foreach (var x in effects)
+        foreach (Effect effect in effects)
         {
-            if (x == null)
+            if (effect == null)
             {
                 Debug.Log("Effect is null!");
                 // A null entry ends the loop, so effects after it are not applied.
                 break;
             }
-            x.OnEffectApplied(target, src);
+            effect.OnEffectApplied(target, src);
         }
         foreach (BuffData buff in buffs)
         {

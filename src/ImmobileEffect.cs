@@ -21,10 +21,10 @@ public class ImmobileEffect : Effect
 		}else
 			if (target.tag == "Enemy")
 		{
-			EnemyInstance ei5 = target.GetComponent<EnemyInstance>();
-			if (!ei5.isStationary)
+			EnemyInstance enemy = target.GetComponent<EnemyInstance>();
+			if (!enemy.isStationary)
 			{
-				ei5.isStationary = true;
+				enemy.isStationary = true;
 			}
 		}
 	}
@@ -40,11 +40,11 @@ public class ImmobileEffect : Effect
 	{
 		if (target.tag == "Enemy")
 		{
-			EnemyInstance ei5 = target.GetComponent<EnemyInstance>();
+			EnemyInstance enemy = target.GetComponent<EnemyInstance>();
 			// Root-immune enemies keep isStationary, so a stationary one is not set moving.
-			if (!ei5.immuneToRoot)
+			if (!enemy.immuneToRoot)
 			{
-				ei5.isStationary = false;
+				enemy.isStationary = false;
 			}
 
 		}
