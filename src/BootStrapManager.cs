@@ -234,7 +234,7 @@ void Start () {
 
                 Debug.Log(SceneLoader.gekkoEventEndDate);
 
-                TimeSpan span = SceneLoader.gekkoEventEndDate.Subtract(System.DateTime.Now);
+                TimeSpan span = SceneLoader.gekkoEventEndDate.Subtract(DateTime.Now);
                 if (span.TotalSeconds <= 0)
                 {
                     SceneLoader.gekkoEventOn = "no";

@@ -80,7 +80,7 @@ public class DeathPanelManager : MonoBehaviour {
 		cloneLevelLabel.text = hero.level + " " + (hero.xpHighScore ? Localization.instance.Get("death_newrecord") : "");
 		scrapLabel.text = "[FFBC70]" + hero.scrap + " " + (hero.scrapHighScore ? Localization.instance.Get("death_newrecord") : "");
 		Debug.Log("Discovered tiles: " + hero.totalTiles);
-		exploredLabel.text = "[8FB2FF]" + (hero.totalTiles) + "m²";
+		exploredLabel.text = "[8FB2FF]" + hero.totalTiles + "m²";
 		distanceRewardLabel.text = Localization.instance.Get("death_distancereward").Replace("[distance]",hero.levelDepth.ToString());
 
 		switch( missionType )
@@ -96,7 +96,7 @@ public class DeathPanelManager : MonoBehaviour {
 			break;
 		}
 		
-		string heroName = hero.GetComponent<HeroInstance>().heroName;
+		string heroName = hero.heroName;
 
 		fullSentence = Localization.instance.Get("death_obituary");
 		Debug.Log(fullSentence);
@@ -173,7 +173,7 @@ public class DeathPanelManager : MonoBehaviour {
 		StartCoroutine(ShowTextSlowly(fullSentence,obitLabel));
 		switch( missionType ){
 			case MissionType.Survival://    province real-time distance and reward updating
-				hero.Crystal += (int)(hero.crystalReward);
+				hero.Crystal += (int)hero.crystalReward;
 				PlayerPrefs.SetInt("LastDistanceAchieved",hero.levelDepth);
 				break;
 			case MissionType.Mission://     prevent mission reward updating and hide survival stat reward UI
@@ -323,7 +323,7 @@ public class DeathPanelManager : MonoBehaviour {
 	/// </summary>
 	private void ObitFinished(){
 		if(sceneLoader.thereIsConnection){
-			screenshotButton.gameObject.SetActive(true);//    enable screenshots
+			screenshotButton.SetActive(true);//    enable screenshots
 		}
 		recordParent.SetActive(true);
 		continueButton.SetActive(true);

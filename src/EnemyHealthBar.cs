@@ -12,7 +12,7 @@ public class EnemyHealthBar : MonoBehaviour {
 	
 	void Start()
 	{
-		thisTransform.localScale = new Vector3(1, 1, 1);
+		thisTransform.localScale = Vector3.one;
 
 		camTransform = Camera.main.transform;
 		adjustment = GameObject.FindGameObjectWithTag("UIRoot").GetComponent<UIRoot>().manualHeight / (float)Camera.main.pixelHeight;
@@ -30,14 +30,14 @@ public class EnemyHealthBar : MonoBehaviour {
 		{
 			if( enemy.health == enemy.maxHealth ) // At full health the bar is hidden.
 			{
-				healthBar.transform.gameObject.SetActive(false);
+				healthBar.gameObject.SetActive(false);
 			}
 			else
 			{ // Otherwise, we show the bar and tween its value towards the current share of health.
-				healthBar.transform.gameObject.SetActive(true);
+				healthBar.gameObject.SetActive(true);
 				// Each call starts a new 0.2 s tween from the slider's current value toward
 				// health/maxHealth. For example, 30/120 moves it to 0.25.
-				StartCoroutine(TweenHealthBar(healthBar.sliderValue,((float)enemy.health / (float)enemy.maxHealth),0.2f));
+				StartCoroutine(TweenHealthBar(healthBar.sliderValue,((float)enemy.health / enemy.maxHealth),0.2f));
 			}
 		}
 	}
@@ -52,7 +52,7 @@ public class EnemyHealthBar : MonoBehaviour {
 		}
 		// Hides the whole object only after the tween has finished.
 		if(enemy.health <= 0){
-			this.transform.gameObject.SetActive(false);
+			gameObject.SetActive(false);
 		}
 	}
 }

@@ -63,8 +63,6 @@ public class InputHandler : MonoBehaviour
         // While the turn is locked, all map input is ignored.
         if(turnHandler.lockTurn) { return; }
         
-        Touch touch = new Touch();
-		
         bool isTouching = false;
         
         Ray ray = new Ray();

@@ -121,7 +121,7 @@ public class PathRenderer : MonoBehaviour
 					// start tile.
 					for (int j = Mathf.RoundToInt(sectionCount * 0.25f); j <= Mathf.RoundToInt(sectionCount * 0.75f); j++) {
 						Vector3 direction = mapRenderer.ConvertToRealPosition(a);
-						Vector3 newpos = mapRenderer.ConvertToRealPosition(coord1) + direction * ((float)j / (float)sectionCount);
+						Vector3 newpos = mapRenderer.ConvertToRealPosition(coord1) + direction * ((float)j / sectionCount);
 						newpos.z = z;
 						coordList.Add(newpos);
 					}

@@ -39,7 +39,7 @@ public class Radar : MonoBehaviour
 		this.radarAnim.SetActive(false);
 		this.radarDotAnim.SetActive(false);
 		
-		GameObject teleporter = GameObject.FindGameObjectWithTag("Map").GetComponent<MapInstance>().teleporter;
+		GameObject teleporter = this.map.teleporter;
 		if (teleporter == null) {
 			Debug.Log("Didn't find teleporter");
 			return;

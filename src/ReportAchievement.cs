@@ -4,7 +4,7 @@ using gaia.rpg;
 using TaldaDor;
 public class ReportAchievement : Effect
 {
-		public float progressPerReport = (float)100;
+		public float progressPerReport = 100f;
 		public string achievementName = string.Empty;
 
 		public ReportAchievement ()

@@ -266,8 +266,6 @@ namespace UnityEngine
 		public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
 	}
 
-	public struct Touch { }
-
 	public struct Ray
 	{
 		public Vector3 origin, direction;
