@@ -68,11 +68,11 @@ public class InputHandler : MonoBehaviour
         Ray ray = new Ray();
         RaycastHit hit = new RaycastHit();
 
-        Camera c = GameObject.FindGameObjectWithTag("UIRoot").transform.FindChild("Camera").GetComponent<Camera>();
+        Camera uiCamera = GameObject.FindGameObjectWithTag("UIRoot").transform.FindChild("Camera").GetComponent<Camera>();
         
         if (Input.GetMouseButton(0))
         {
-            ray = c.ScreenPointToRay(Input.mousePosition);
+            ray = uiCamera.ScreenPointToRay(Input.mousePosition);
             // The ray is cast from the UI camera, so any hit means the press landed on the
             // interface and the map ignores it for this frame.
             if(Physics.Raycast(ray, out hit, Mathf.Infinity))
