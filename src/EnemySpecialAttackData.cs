@@ -27,13 +27,13 @@ public class EnemySpecialAttackData : ScriptableObject
             }
             effect.OnEffectApplied(target, src);
         }
+        // A null target gets no buffs.
+        if (target == null)
+        {
+            return;
+        }
         foreach (BuffData buff in buffs)
         {
-            // A null target gets no buffs.
-            if (target == null)
-            {
-                break;
-            }
             // DontRequireReceiver lets targets without an AddBuff method ignore the buff silently.
             target.SendMessage("AddBuff", new BuffInstance(buff, target, src), SendMessageOptions.DontRequireReceiver);
         }
